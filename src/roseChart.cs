@@ -178,6 +178,7 @@ namespace renvofen.micaps3
         {
             pwidth = this.Width;
             pheight = pwidth;
+            if (dir == null) return;
             drawRoseChart();
         }
 

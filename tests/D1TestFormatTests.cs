@@ -78,6 +78,15 @@ public class D1TestFormatTests
     }
 
     [Fact]
+    public void Diamond780ShowsWindRose()
+    {
+        Open("diamond 780 风玫瑰\n0 1 0 0 8\n0 45 90 135 180 225 270 315\n20 35 15 40 25 30 50 18\n");
+        roseChart rose = viewArea.Controls.OfType<roseChart>().Single();
+        Assert.Equal(new float[] { 0, 45, 90, 135, 180, 225, 270, 315 }, rose.dir);
+        Assert.Equal(new float[] { 20, 35, 15, 40, 25, 30, 50, 18 }, rose.value);
+    }
+
+    [Fact]
     public void FireUIMessageSendsDataReady()
     {
         string received = null;
