@@ -31,6 +31,7 @@ namespace renvofen.micaps3
                 handler.FireUIMessage(null, null);
             }
 
+            bool mapEventsHandedOn = false;
             foreach (string file in args)
             {
                 string answer = plugin.TestFormatByFileName(file);
@@ -44,6 +45,13 @@ namespace renvofen.micaps3
                     }
                     answer = plugin.TestFormatByHeader(header);
                     Console.WriteLine(file + " TestFormatByHeader: " + answer);
+                }
+                if (answer == "yes" && !mapEventsHandedOn)
+                {
+                    mapEventsHandedOn = true;
+                    viewArea.MouseDown += handler.OnMouseDown;
+                    viewArea.MouseDown += (sender, e) => handler.MapMessageHandler(map, 0, 0, 0, e.Location, new PointF(e.X, e.Y), new ArrayList());
+                    viewArea.Resize += (sender, e) => handler.Resize(viewArea.Width, viewArea.Height);
                 }
             }
             Application.Run(mainForm);

@@ -187,7 +187,7 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
             d1Filename = filename1;
 
             //打开数据文件，并绘图
-            chartFrm chart = null;
+            chartFrm chart = chart1d;
             if (chart == null)
             {
                 chart = new chartFrm();
@@ -259,6 +259,7 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
                 }
 
             }
+            chart1d = chart;
             chart.readext(d1Filename);
             
             

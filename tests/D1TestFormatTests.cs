@@ -51,6 +51,15 @@ public class D1TestFormatTests
     }
 
     [Fact]
+    public void SecondDiamond32FileReusesChartAndMapMessagesRun()
+    {
+        Open("diamond 32 气温\n1::2::3::\n10::20::15::\n");
+        plugin.MapMessageHandler(new C_Map(), 0, 0, 0, new Point(5, 5), new PointF(5, 5), new ArrayList());
+        Open("diamond 32 降水\n0::10::\n3::1::\n");
+        Assert.Equal(new[] { 0.0, 3, 10, 1 }, ShownPoints());
+    }
+
+    [Fact]
     public void Diamond32WithBadRowsDrawsNothing()
     {
         Open("diamond 32 -9999\n1::2::3::\n10::20::\n");
