@@ -111,7 +111,7 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
     public void MapMessageHandler(C_Map map0, int mouseId,
        int actionId, int KEYStatus, Point scrPos, PointF lonlat, ArrayList objectsOnGraphic)
     {
-        chart1d.Refresh();
+        if (chart1d != null) chart1d.Refresh();
         pathpp = "-9999";
         latyy = -9999;
         lonxx = -9999;

@@ -52,6 +52,7 @@ namespace renvofen.micaps3
         }
         public void drawRoseChart()
         {
+            if (roseBitmap != null) roseBitmap.Dispose();
             roseBitmap = new Bitmap(pwidth, pheight);
             Graphics btemp = Graphics.FromImage(roseBitmap);
             btemp.FillRectangle(new SolidBrush(Color.White), 0, 0, pwidth, pheight);
@@ -62,6 +63,7 @@ namespace renvofen.micaps3
             Font font = (Font)converter.ConvertFromString("宋体, 9pt");
             for (int j = 0; j < dir.Length; j++) if (value[j] < 0) value[j] = -1.0f * value[j];
             for (int j = 0; j < dir.Length; j++) if (maxvalue < value[j]) maxvalue = value[j];
+            if (maxvalue == 0) maxvalue = 1;
             float x, y, xend,yend,r1,m1,k1,d1;
             if (maxvalue > 10 && maxvalue < 100)
             for (int i = 1; i < (int)(maxvalue / 10) + 1; i++)

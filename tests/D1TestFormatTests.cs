@@ -1,7 +1,9 @@
+using System;
 using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using renvofen.micaps3;
 using Xunit;
@@ -53,6 +55,7 @@ public class D1TestFormatTests
     [Fact]
     public void SecondDiamond32FileReusesChartAndMapMessagesRun()
     {
+        plugin.MapMessageHandler(new C_Map(), 0, 0, 0, new Point(5, 5), new PointF(5, 5), new ArrayList());
         Open("diamond 32 气温\n1::2::3::\n10::20::15::\n");
         plugin.MapMessageHandler(new C_Map(), 0, 0, 0, new Point(5, 5), new PointF(5, 5), new ArrayList());
         Open("diamond 32 降水\n0::10::\n3::1::\n");
@@ -93,6 +96,9 @@ public class D1TestFormatTests
         roseChart rose = viewArea.Controls.OfType<roseChart>().Single();
         Assert.Equal(new float[] { 0, 45, 90, 135, 180, 225, 270, 315 }, rose.dir);
         Assert.Equal(new float[] { 20, 35, 15, 40, 25, 30, 50, 18 }, rose.value);
+        Bitmap drawn = (Bitmap)typeof(roseChart).GetField("roseBitmap", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(rose);
+        rose.Width += 10;
+        Assert.Throws<ArgumentException>(() => drawn.Width);
     }
 
     [Fact]
