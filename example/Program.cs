@@ -25,13 +25,15 @@ namespace renvofen.micaps3
             D1TestFormat plugin = new D1TestFormat();
             IUserMessageHandler handler = plugin;
             handler.InitializedUI(map, viewArea, new MenuStrip(), new ToolStrip(), ref userAddedTool);
+            viewArea.MouseDown += handler.OnMouseDown;
+            viewArea.MouseDown += (sender, e) => handler.MapMessageHandler(map, 0, 0, 0, e.Location, new PointF(e.X, e.Y), new ArrayList());
+            viewArea.Resize += (sender, e) => handler.Resize(viewArea.Width, viewArea.Height);
             if (handler.CreateUIMessage)
             {
                 handler.createdMessages += (type, param) => Console.WriteLine(type + " " + param);
                 handler.FireUIMessage(null, null);
             }
 
-            bool mapEventsHandedOn = false;
             foreach (string file in args)
             {
                 string answer = plugin.TestFormatByFileName(file);
@@ -45,13 +47,6 @@ namespace renvofen.micaps3
                     }
                     answer = plugin.TestFormatByHeader(header);
                     Console.WriteLine(file + " TestFormatByHeader: " + answer);
-                }
-                if (answer == "yes" && !mapEventsHandedOn)
-                {
-                    mapEventsHandedOn = true;
-                    viewArea.MouseDown += handler.OnMouseDown;
-                    viewArea.MouseDown += (sender, e) => handler.MapMessageHandler(map, 0, 0, 0, e.Location, new PointF(e.X, e.Y), new ArrayList());
-                    viewArea.Resize += (sender, e) => handler.Resize(viewArea.Width, viewArea.Height);
                 }
             }
             Application.Run(mainForm);
