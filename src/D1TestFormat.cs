@@ -34,27 +34,14 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
     public chartFrm chart1d = null;
     private int chartheight;
     private bool moveState = false;
-    private UIMessage c;
     public bool createUIMessage;
-    public event UIMessage createdMessages
-    {
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-        add
-        {
-            c = (UIMessage)System.Delegate.Combine(c, value);
-        }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
-        remove
-        {
-            c = (UIMessage)System.Delegate.Remove(c, value);
-        }
-    }
+    public event UIMessage createdMessages;
 
     public void FireUIMessage(string type, Object param)
     {
-        if (c != null)
+        if (createdMessages != null)
         {
-            c("DataReady", (base.DeployPath + @"\testdata.tlp"));
+            createdMessages("DataReady", (base.DeployPath + @"\testdata.tlp"));
         }
    }
 
