@@ -138,9 +138,7 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
        
         filename1 = filename;
 
-        string result = "no";
-
-        return result;
+        return "no";
     }
 
     public override string TestFormatByXmlFlag(string xmlFlag)
@@ -159,13 +157,11 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
         string[] tp = ToStringArray(header);
         if (tp.Length < 3)
         {
-            result = "no";
-            return result;
+            return "no";
         }
         if (Convert.ToInt32(tp[0]) < 2)
         {
-            result = "no";
-            return result;
+            return "no";
         }
         if ((tp[1].Trim().ToUpper() == "DIAMOND") && (tp[2].Trim() == "32"))
         {

@@ -56,8 +56,8 @@ namespace renvofen.micaps3
             roseBitmap = new Bitmap(pwidth, pheight);
             Graphics btemp = Graphics.FromImage(roseBitmap);
             btemp.FillRectangle(new SolidBrush(Color.White), 0, 0, pwidth, pheight);
-            btemp.DrawLine(new Pen(Color.Black), 0, (int)pheight / 2, pwidth, (int)pheight / 2);
-            btemp.DrawLine(new Pen(Color.Black), (int)pwidth / 2, 0, (int)pwidth / 2, pheight);
+            btemp.DrawLine(new Pen(Color.Black), 0, pheight / 2, pwidth, pheight / 2);
+            btemp.DrawLine(new Pen(Color.Black), pwidth / 2, 0, pwidth / 2, pheight);
 
             float maxvalue = Single.MinValue;
             Font font = (Font)converter.ConvertFromString("宋体, 9pt");
