@@ -117,9 +117,9 @@ public class D1TestFormat : TestFormatClass, IUserMessageHandler
                     string[] tep = ToStringArray(oneline);
                     lonxx = Convert.ToDouble(tep[2]);
                     latyy = Convert.ToDouble(tep[3]);
-                    double dyd = (lonlat.X - lonxx) * (lonlat.X - lonxx) + (lonlat.Y - latyy) * (lonlat.Y - latyy);
-                    double d1s = Math.Sqrt(dyd);
-                    if (d1s <= 0.1)
+                    double distanceSquared = (lonlat.X - lonxx) * (lonlat.X - lonxx) + (lonlat.Y - latyy) * (lonlat.Y - latyy);
+                    double distance = Math.Sqrt(distanceSquared);
+                    if (distance <= 0.1)
                     {
                         stationhao = tep[1];
                         break;
